@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class StayInSamePlaceAnimation : MonoBehaviour
+{
+	private Animator animator;
+
+	private void Awake()
+	{
+		this.animator = base.GetComponent<Animator>();
+	}
+
+	/// <summary>
+	/// Defining this callback stops Unity applying root motion; nothing moves here.
+	/// </summary>
+	private void OnAnimatorMove()
+	{
+		if (this.animator)
+		{
+		}
+	}
+}
