@@ -25,8 +25,7 @@ public class BodyPartSpawner : MonoBehaviour {
 
 	IEnumerator CoroutineSpawnMore (){
 
-		// The first part appears half a second after the call, so totalSpawnCount is not yet
-		// updated when the caller reads it.
+		// The first part appears half a second after the call.
 		yield return new WaitForSeconds (0.5f);
 
 		GameObject go = (GameObject) Instantiate (bodyPartPrefab [Random.Range (0, bodyPartPrefab.Length)]);

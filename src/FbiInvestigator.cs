@@ -103,9 +103,7 @@ public class FbiInvestigator : MonoBehaviour {
 
 	void PointOfInterestTarget (){
 
-		// Assigns a world position to localPosition, so this matches only when target has no
-		// transformed parent.
-		target.localPosition = pointOfInterestTarget [Random.Range (0, pointOfInterestTarget.Length)].position;
+		target.position = pointOfInterestTarget [Random.Range (0, pointOfInterestTarget.Length)].position;
 
 	}
 

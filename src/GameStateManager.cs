@@ -407,6 +407,7 @@ public class GameStateManager : MonoBehaviour {
 		nextTick = Time.time + 1;
 
 		hideItemsAudio.Play ();
+		fbiInvestigator.WaitForDoorToOpen ();
 		
 	}
 
@@ -473,11 +474,9 @@ public class GameStateManager : MonoBehaviour {
 			StuffGetsLoose ();
 		}
 
-		// Read about 0.5 seconds after SpawnMoreBodyParts, before any first part is counted, so
-		// parts from this night are not in the total yet.
-		numberOfEvidence = 4 + bodyPartSpawner.totalSpawnCount + bodyPartSpawner2.totalSpawnCount + bodyPartSpawner3.totalSpawnCount + bodyPartSpawner4.totalSpawnCount + bodyPartSpawner5.totalSpawnCount + bodyPartSpawner6.totalSpawnCount;
-		
 		yield return new WaitForSeconds (5);
+
+		numberOfEvidence = 4 + bodyPartSpawner.totalSpawnCount + bodyPartSpawner2.totalSpawnCount + bodyPartSpawner3.totalSpawnCount + bodyPartSpawner4.totalSpawnCount + bodyPartSpawner5.totalSpawnCount + bodyPartSpawner6.totalSpawnCount;
 
 		// Resets the allowance of free evidence pickups for the new day.
 		pickUpsToday = 0;
