@@ -27,7 +27,7 @@ public static class Game {
 
 	public static void Play (string line) {
 		string[] words = line.Trim ().Split (new[] { ' ' }, 2);
-		GameObject target = words.Length > 1 ? GameObject.Find (words [1]) : null;
+		GameObject target;
 		KeyCode key;
 		if (words [0] == "wait" && words.Length > 1) {
 			Engine.Run (float.Parse (words [1], CultureInfo.InvariantCulture));
@@ -37,7 +37,7 @@ public static class Game {
 		} else if (words [0] == "key" && words.Length > 1 && Enum.TryParse (words [1], out key)) {
 			Input.PressKey (key);
 			Engine.Step ();
-		} else if (words [0] == "goto" && target != null) {
+		} else if (words [0] == "goto" && words.Length > 1 && (target = GameObject.Find (words [1])) != null) {
 			Goto (target);
 		} else {
 			Console.WriteLine ("? " + line + " (commands: wait S, click, key R, key Escape, goto NAME of an active object)");
