@@ -40,8 +40,6 @@ public class PickupObjects : MonoBehaviour {
 
 		hit = new RaycastHit();
 
-		Vector3 pointer = new Vector3(0.5f, 0.5f, 0f);
-
 		raycastObject = null;
 
 		// Reach is 2.5 units and only colliders on pickupLayer are considered.
