@@ -6,7 +6,7 @@ public class StayInSamePlaceAnimation : MonoBehaviour
 
 	private void Awake()
 	{
-		this.animator = base.GetComponent<Animator>();
+		animator = GetComponent<Animator>();
 	}
 
 	/// <summary>
@@ -14,7 +14,7 @@ public class StayInSamePlaceAnimation : MonoBehaviour
 	/// </summary>
 	private void OnAnimatorMove()
 	{
-		if (this.animator)
+		if (animator)
 		{
 		}
 	}
