@@ -608,8 +608,8 @@ public class GameStateManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Called from the timer and from pickups with no state change, so it can run twice and start
-	/// two countdown coroutines.
+	/// Called from the timer and from pickups, both only in STATE_APPLE_PIE;
+	/// CoroutineEnterPlayingState leaves that state at once, so it runs once a day.
 	/// </summary>
 	void PlayDoorbell () {
 
